@@ -1,5 +1,5 @@
 using System;
-using XRite.Localization;
+using AlraLio.Localization;
 
 namespace TargetLibrary
 {

@@ -2,10 +2,11 @@ using System;
 using System.Collections.Generic;
 using ATSIICore;
 using ATSIICore.Targets;
-using XRite.ColorEnumerations;
-using XRite.Utility;
-using XRite.Utility.Cxf;
-using XRite.Utility.CxF2;
+using AlraLio.ColorEnumerations;
+using ColorStructs = AlraLio.ColorEnumerations.ColorStructs;
+using AlraLio.Utility;
+using AlraLio.Utility.Cxf;
+using AlraLio.Utility.CxF2;
 
 namespace TargetLibrary.Data
 {

@@ -3,8 +3,8 @@ using System.Collections.Generic;
 using System.IO;
 using ATSIICore;
 using ATSIICore.Targets;
-using XRite.ColorEnumerations;
-using XRite.Utility.Mif;
+using AlraLio.ColorEnumerations;
+using AlraLio.Utility.Mif;
 
 namespace TargetLibrary.Data
 {
