@@ -30,16 +30,15 @@ namespace GenericGUI
 
         public virtual void PopupErrorMessageBox(Exception ex)
         {
-            PopupErrorMessageBox(ex.Message, null);
+            PopupErrorMessageBox(ex.Message, ex.StackTrace);
         }
 
         /// <summary>
-        /// Shows the error text, then its detail, if any, below it.
+        /// Shows the error text; the detail (a stack trace) is left out of the box.
         /// </summary>
         public virtual void PopupErrorMessageBox(string strErrorText, string strErrorDetail)
         {
-            string text = strErrorDetail == null ? strErrorText : strErrorText + Environment.NewLine + Environment.NewLine + strErrorDetail;
-            MessageBox.Show(m_owner, text, "Error", MessageBoxButtons.OK, MessageBoxIcon.Error);
+            MessageBox.Show(m_owner, strErrorText, "Error", MessageBoxButtons.OK, MessageBoxIcon.Error);
         }
 
         /// <summary>
