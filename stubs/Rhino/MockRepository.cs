@@ -100,7 +100,7 @@ namespace Rhino.Mocks
                 return;
             }
 
-            Expectation expectation = m_expectations.FirstOrDefault(e => !e.m_bUsed && !e.m_bPropertyBehavior && e.Matches(mock, invocation));
+            Expectation expectation = m_expectations.FirstOrDefault(e => !e.m_bUsed && e.Matches(mock, invocation));
             if (expectation == null)
             {
                 string message = "Unexpected call: " + Expectation.Describe(invocation.Method, invocation.Arguments);
