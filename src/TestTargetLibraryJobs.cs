@@ -1,7 +1,9 @@
 using System.Collections;
 using System.Collections.Generic;
+using System.Globalization;
 using System.IO;
 using System.Linq;
+using System.Threading;
 using System.Windows.Forms;
 using ATSIICore.Data;
 using ATSIICore.Targets;
@@ -119,6 +121,24 @@ namespace TargetLibrary
             Target[] targets = ExportTargets("Mif Colours");
             CollectionAssert.AreEqual(new[] { "Red", "Blue" }, targets.Select(t => t.TargetColor.ColorName));
             CollectionAssert.AreEqual(new[] { 0.3, 0.35, 0.1 }, targets[1].TargetColor.ColorData.GetRefls());
+        }
+
+        [Test]
+        public void TestImportMifUpperCaseExtensionUnderTurkishCulture()
+        {
+            CultureInfo culture = Thread.CurrentThread.CurrentCulture;
+            Thread.CurrentThread.CurrentCulture = new CultureInfo("tr-TR");
+            try
+            {
+                Import(WriteFile("LIB.MIF", "Customer=Mif Colours\nRed=0.05 0.06 0.4\n"));
+            }
+            finally
+            {
+                Thread.CurrentThread.CurrentCulture = culture;
+            }
+
+            Assert.IsNull(m_shower.PopupErrorMessageBox_strErrorText);
+            CollectionAssert.AreEqual(new[] { "Mif Colours" }, m_userControl.m_names);
         }
 
         [Test]

@@ -101,7 +101,7 @@ namespace TargetLibrary.Data
         private ILibraryImportLogic GetImportLogicByExtension(string fileName)
         {
             foreach (var importLogic in _importLogicList)
-                if (fileName.ToLower().EndsWith(importLogic.SupportedExtension)) 
+                if (fileName.ToLowerInvariant().EndsWith(importLogic.SupportedExtension)) 
                     return importLogic;
 
             throw new ApplicationException("Unsupported file type specified.");
