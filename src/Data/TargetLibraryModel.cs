@@ -114,9 +114,9 @@ namespace TargetLibrary.Data
 
             // The import and export filters share the .cxf extension but carry different labels:
             // import accepts CxF and CxF2, while export advertises CxF2 only.
-            string youCanImportCxfOrCxf2 = bForImport ? resourceBundleTargetLibrary.GetString("CxF and CxF2 Files") : resourceBundleTargetLibrary.GetString("CxF2 Files");
+            string cxfFilesLabel = bForImport ? resourceBundleTargetLibrary.GetString("CxF and CxF2 Files") : resourceBundleTargetLibrary.GetString("CxF2 Files");
             
-            strFileFilter += "|" + youCanImportCxfOrCxf2 + string.Format(" (*{0})|*{0}", ".cxf");
+            strFileFilter += "|" + cxfFilesLabel + string.Format(" (*{0})|*{0}", ".cxf");
 
             return strFileFilter;
 		}
