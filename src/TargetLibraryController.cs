@@ -252,7 +252,7 @@ namespace TargetLibrary
                         // The format is chosen only by the chosen file's extension,
                         // case-insensitively: "Lib.CXF" and "lib.cxf" both go to the CxF writer,
                         // any other name goes to the native writer.
-                        if (fileName.ToLower().EndsWith(".cxf"))
+                        if (fileName.ToLower().EndsWith(CxfLibraryImportLogic.CXF_EXTENSION))
                         {
                             _targetLibraryModel.WriteCxfLibrary(selectedLibraryName, fileName);
                         }

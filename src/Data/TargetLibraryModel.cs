@@ -109,14 +109,14 @@ namespace TargetLibrary.Data
 			// expectation.
 			if (bForImport && m_configurationSettings.IsMIFEnabled())
 			{
-				strFileFilter += "|" + resourceBundleTargetLibrary.GetString("Mif Files") + string.Format(" (*{0})|*{0}", ".mif");
+				strFileFilter += "|" + resourceBundleTargetLibrary.GetString("Mif Files") + string.Format(" (*{0})|*{0}", MifLibraryImportLogic.MIF_EXTENSION);
 			}
 
             // The import and export filters share the .cxf extension but carry different labels:
             // import accepts CxF and CxF2, while export advertises CxF2 only.
             string cxfFilesLabel = bForImport ? resourceBundleTargetLibrary.GetString("CxF and CxF2 Files") : resourceBundleTargetLibrary.GetString("CxF2 Files");
             
-            strFileFilter += "|" + cxfFilesLabel + string.Format(" (*{0})|*{0}", ".cxf");
+            strFileFilter += "|" + cxfFilesLabel + string.Format(" (*{0})|*{0}", CxfLibraryImportLogic.CXF_EXTENSION);
 
             return strFileFilter;
 		}
